@@ -130,8 +130,8 @@ namespace Library.Controller
             {
                 if (dr.RowState == DataRowState.Deleted) break;
                 string stt = dr[str_Key_Description].ToString();
-                // The same key check as elsewhere; rows with no key compare as empty text and may
-                // match one another.
+                // Rows of items with no saved line have no key and are not checked.
+                if (stt == string.Empty) continue;
                 DataRow[] rs = dtData.Select("ID_NhapHangCT='" + stt + "'");
                 if (rs.Length > 1)
                 {
