@@ -214,9 +214,9 @@ public static void doCHECK(DataTable dtData)
                         dr_conlai["NgayNhap"] = drX["NgayNhap"];
                         dr_conlai["MaNhapHang"] = drX["MaNhapHang"];
                         dr_conlai[fn_TinhTrang] = VALUE_ConLai;
-                        // Weights 12.5 and 10 build " - 12.5 - 10". Substring(2) removes the first
-                        // dash, and the total prints as "22.5".
-                        dr_conlai[fn_VALUE] = value.Substring(2) + " => TỔNG: " + total.ToString("#,#.#");
+                        // Weights 12.5 and 10 build " - 12.5 - 10". Substring(3) removes the first
+                        // " - ", and the total prints as "22.5".
+                        dr_conlai[fn_VALUE] = value.Substring(3) + " => TỔNG: " + total.ToString("#,#.#");
                         dtCreate.Rows.Add(dr_conlai);
                     }
                     
@@ -240,7 +240,7 @@ public static void doCHECK(DataTable dtData)
                         dr_daxuat["NgayNhap"] = drX["NgayNhap"];
                         dr_daxuat["MaNhapHang"] = drX["MaNhapHang"];
                         dr_daxuat[fn_TinhTrang] = VALUE_DaXuat;
-                        dr_daxuat[fn_VALUE] = value.Substring(2) + " => TỔNG: " + total.ToString("#,#.#");
+                        dr_daxuat[fn_VALUE] = value.Substring(3) + " => TỔNG: " + total.ToString("#,#.#");
                         dtCreate.Rows.Add(dr_daxuat);
                     }
 
