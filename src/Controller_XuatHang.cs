@@ -25,12 +25,14 @@ namespace Library.Controller
         private static void setXuatHang(ref Cls_XuatHang XuatHang, DataRow dr)
         {
             XuatHang.ID_XuatHang = Convert.ToInt32(dr[str_Key_Description]);
+            XuatHang.MaXuatHang = dr["MaXuatHang"].ToString();
             XuatHang.NgayXuat = Convert.ToDateTime(dr["NgayXuat"]);            
             XuatHang.MaKhachHang = dr["MaKhachHang"].ToString();
             XuatHang.TenKhachHang = dr["TenKhachHang"].ToString();
             XuatHang.CoHoaDonDo = Convert.ToBoolean(dr["CoHoaDonDo"]);
             XuatHang.NguoiNhanTien = dr["NguoiNhanTien"].ToString();            
             XuatHang.ThanhToan = Convert.ToInt32(dr["ThanhToan"]);
+            XuatHang.PhiVanChuyen = Convert.ToInt32(dr["PhiVanChuyen"]);
         }
 
         #endregion
