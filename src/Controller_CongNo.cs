@@ -62,10 +62,6 @@ namespace Library.Controller
             return dv.ToTable();
         }
 
-        /// <summary>
-        /// Returns 0 when the customer has no shipment summary row for the year, even if opening
-        /// debt or repayments exist.
-        /// </summary>
         public static double GetSoTienNo(string maKhachHang, int nam)
         {
             DataTable dt = Cls_XuatHang.GetData_Sum_ThanhToanAndPhiVC(maKhachHang, nam);
