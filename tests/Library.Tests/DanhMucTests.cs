@@ -46,6 +46,19 @@ namespace Library.Tests
         }
 
         [Fact]
+        public void DoSAVE_LoiGhi_ThongBaoChungVaGiuDongDaGhi()
+        {
+            LuuDVT();
+            DataTable dt = Luoi("DVT WHERE 1=0");
+            Them(dt, "MaDVT", "TAM", "TenDVT", "Tấm");
+            Them(dt, "MaDVT", "KG", "TenDVT", "Lặp");
+            Exception ex = Assert.Throws<Exception>(() => Controller_DVT.doSAVE(dt));
+            Assert.StartsWith("Quá trình lưu dữ liệu bị lỗi", ex.Message);
+            Assert.Equal("Tấm", Controller_DVT.GetTenDVT("TAM"));
+            Assert.Equal("Kilogam", Controller_DVT.GetTenDVT("KG"));
+        }
+
+        [Fact]
         public void J3_DVTHoanDoi_DoiHaiChieu()
         {
             DataTable dt = Luoi("DVTHoanDoi");

@@ -62,6 +62,19 @@ namespace Library.Tests
             Assert.Equal(0, Controller_XuatHangChiTiet.GetTongTienToaHang("A", 2025));
         }
 
+        [Fact]
+        public void BaoCaoNgay_ChuaGhiGiaVaTraDu()
+        {
+            LuuDVT();
+            LuuHangHoa("H1", "Thép 10", "CAY", 7.5, 1);
+            LuuDongXuat(LuuPhieuXuat("A", "Anh Ba", Ngay, 0, 0), "H1", 3, 0, "CAY");
+            LuuDongXuat(LuuPhieuXuat("C", "Cô Năm", Ngay, 200000, 0), "H1", 3, 50000, "CAY");
+            DataTable dt = Controller_XuatHangChiTiet.GetBaoCao_DataXuatHangChiTiet_NgayXuat(Ngay);
+            Assert.Equal("01 - Anh Ba (Chưa ghi giá)", dt.Rows[0][Controller_XuatHangChiTiet.fn_STT]);
+            Assert.Equal("02 - Cô Năm  |====> Đã thanh toán:200,000", dt.Rows[1][Controller_XuatHangChiTiet.fn_STT]);
+            Assert.Equal(false, dt.Rows[1][Controller_XuatHangChiTiet.fn_TinhTrang_ConNo]);
+        }
+
         /// <summary>Slip A: 10 + 12.5 KG at 20,000, a returned line, shipping 50,000, paid 300,000;
         /// slip B of a retail customer; a later slip of A.</summary>
         private void LuuNgayBan(out int idA, out int idB)
