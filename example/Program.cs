@@ -27,7 +27,7 @@ namespace Example
             Controller_KhachHang.doSAVE(khach);
 
             // Phiếu nhập hàng và các dòng của nó
-            Controller_NhapHang.doSAVE(Luoi("NhapHang", "ID_NhapHang", 0, "MaNhapHang", Controller_NhapHang.GetPhieuNhapHangNew(ngay),
+            Controller_NhapHang.doSAVE(Luoi("NhapHang", "MaNhapHang", Controller_NhapHang.GetPhieuNhapHangNew(ngay),
                 "NgayNhap", ngay, "GhiChu", ""));
             int idNhap = MaxID("ID_NhapHang", "NhapHang");
             DataTable nhap = Controller_NhapHangChiTiet.GetDataForNhapHangChiTiet(idNhap);
@@ -37,11 +37,11 @@ namespace Example
             Controller_NhapHangChiTiet.doSAVE(idNhap, nhap);
 
             // Phiếu xuất hàng và các dòng của nó
-            Controller_XuatHang.doSAVE(Luoi("XuatHang", "ID_XuatHang", 0, "MaXuatHang", Controller_XuatHang.GetPhieuXuatHangNew(ngay),
+            Controller_XuatHang.doSAVE(Luoi("XuatHang", "MaXuatHang", Controller_XuatHang.GetPhieuXuatHangNew(ngay),
                 "NgayXuat", ngay, "MaKhachHang", "AP", "TenKhachHang", "Công ty An Phát", "CoHoaDonDo", false, "NguoiNhanTien", "",
                 "ThanhToan", 2000000, "PhiVanChuyen", 50000));
             int idXuat = MaxID("ID_XuatHang", "XuatHang");
-            Controller_XuatHangChiTiet.doSAVE(Luoi("XuatHangChiTiet", "ID_XuatHang_CT", 0, "ID_XuatHang", idXuat, "MaHangHoa", "D10",
+            Controller_XuatHangChiTiet.doSAVE(Luoi("XuatHangChiTiet", "ID_XuatHang", idXuat, "MaHangHoa", "D10",
                 "SoLuong", 30, "DonGia", 150000, "MaDVT", "CAY", "HangTraLai", false));
 
             Console.WriteLine("Tồn kho năm " + nam + ":");

@@ -19,6 +19,16 @@ namespace Library
             {
                 DataTable dt = new DataTable();
                 da.Fill(dt);
+                // Cột do cơ sở dữ liệu tự đánh số: dòng mới của lưới nhận khóa tạm -1, -2, …
+                DataTable schema = new DataTable();
+                da.FillSchema(schema, SchemaType.Source);
+                foreach (DataColumn cot in schema.Columns)
+                    if (cot.AutoIncrement)
+                    {
+                        dt.Columns[cot.ColumnName].AutoIncrementSeed = -1;
+                        dt.Columns[cot.ColumnName].AutoIncrementStep = -1;
+                        dt.Columns[cot.ColumnName].AutoIncrement = true;
+                    }
                 return dt;
             }
         }

@@ -26,11 +26,11 @@ namespace Library.Business
         #region ---------- Thêm, sửa, xóa --------
 
         /// <summary>
-        /// Ghi mọi cột, kể cả khóa; khóa tự tăng để 0 thì cơ sở dữ liệu tự đánh số.
+        /// Ghi mọi cột trừ khóa tự tăng, để cơ sở dữ liệu tự đánh số; khóa cho sẵn vẫn được ghi.
         /// </summary>
         public void doInsert()
         {
-            PropertyInfo[] cot = CacCot(c => true);
+            PropertyInfo[] cot = CacCot(LaCotGhi);
             DBcommon.ExecuteNonQuery_SQL("INSERT INTO " + tenBang + " (" + string.Join(",", cot.Select(c => c.Name))
                 + ") VALUES (" + string.Join(",", cot.Select(c => "@" + c.Name)) + ")", ThamSo(cot));
         }
@@ -40,7 +40,7 @@ namespace Library.Business
         /// </summary>
         public virtual void doUpdate()
         {
-            CapNhat(c => !(khoaTuTang && c == khoa));
+            CapNhat(LaCotGhi);
         }
 
         public void doDelete()
@@ -58,6 +58,11 @@ namespace Library.Business
         #endregion
 
         #region ---------- Hỗ trợ --------
+
+        private bool LaCotGhi(string cot)
+        {
+            return !(khoaTuTang && cot == khoa);
+        }
 
         private PropertyInfo[] CacCot(Func<string, bool> chon)
         {

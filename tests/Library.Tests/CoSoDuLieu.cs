@@ -91,7 +91,7 @@ namespace Library.Tests
         protected static int LuuPhieuXuat(string maKH, string tenKH, DateTime ngay, int thanhToan, int phiVanChuyen)
         {
             DataTable dt = Luoi("XuatHang");
-            Them(dt, "ID_XuatHang", 0, "MaXuatHang", Controller_XuatHang.GetPhieuXuatHangNew(ngay), "NgayXuat", ngay, "MaKhachHang", maKH,
+            Them(dt, "MaXuatHang", Controller_XuatHang.GetPhieuXuatHangNew(ngay), "NgayXuat", ngay, "MaKhachHang", maKH,
                 "TenKhachHang", tenKH, "CoHoaDonDo", false, "NguoiNhanTien", "", "ThanhToan", thanhToan, "PhiVanChuyen", phiVanChuyen);
             Controller_XuatHang.doSAVE(dt);
             return Convert.ToInt32(GiaTri("SELECT MAX(ID_XuatHang) FROM XuatHang"));
@@ -100,14 +100,14 @@ namespace Library.Tests
         protected static void LuuDongXuat(int idXuat, string maHH, double soLuong, int donGia, string maDVT, bool traLai = false)
         {
             DataTable dt = Luoi("XuatHangChiTiet");
-            Them(dt, "ID_XuatHang_CT", 0, "ID_XuatHang", idXuat, "MaHangHoa", maHH, "SoLuong", soLuong, "DonGia", donGia, "MaDVT", maDVT, "HangTraLai", traLai);
+            Them(dt, "ID_XuatHang", idXuat, "MaHangHoa", maHH, "SoLuong", soLuong, "DonGia", donGia, "MaDVT", maDVT, "HangTraLai", traLai);
             Controller_XuatHangChiTiet.doSAVE(dt);
         }
 
         protected static int LuuPhieuNhap(DateTime ngay)
         {
             DataTable dt = Luoi("NhapHang");
-            Them(dt, "ID_NhapHang", 0, "MaNhapHang", Controller_NhapHang.GetPhieuNhapHangNew(ngay), "NgayNhap", ngay, "GhiChu", "");
+            Them(dt, "MaNhapHang", Controller_NhapHang.GetPhieuNhapHangNew(ngay), "NgayNhap", ngay, "GhiChu", "");
             Controller_NhapHang.doSAVE(dt);
             return Convert.ToInt32(GiaTri("SELECT MAX(ID_NhapHang) FROM NhapHang"));
         }

@@ -62,7 +62,7 @@ namespace Library.Tests
         public void J3_DVTHoanDoi_DoiHaiChieu()
         {
             DataTable dt = Luoi("DVTHoanDoi");
-            Them(dt, "Id", 0, "MaDVT_GOC", "BO", "MaDVT_HOANDOI", "CAY", "HeSo", 10);
+            Them(dt, "MaDVT_GOC", "BO", "MaDVT_HOANDOI", "CAY", "HeSo", 10);
             Controller_DVTHoanDoi.doCHECK(dt);
             Assert.True(Controller_DVTHoanDoi.doSAVE(dt));
             Assert.Equal(20, Cls_DVTHoanDoi.GetGiaTri_HoanDoi(2, "CAY", "BO"));
@@ -72,8 +72,11 @@ namespace Library.Tests
 
             dt = Luoi("DVTHoanDoi");
             dt.Rows[0]["HeSo"] = 12;
+            Them(dt, "MaDVT_GOC", "BO", "MaDVT_HOANDOI", "KG", "HeSo", 80);
+            Controller_DVTHoanDoi.doCHECK(dt);
             Controller_DVTHoanDoi.doSAVE(dt);
             Assert.Equal(24, Cls_DVTHoanDoi.GetGiaTri_HoanDoi(2, "CAY", "BO"));
+            Assert.Equal(160, Cls_DVTHoanDoi.GetGiaTri_HoanDoi(2, "KG", "BO"));
         }
 
         [Fact]

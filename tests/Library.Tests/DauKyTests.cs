@@ -53,9 +53,9 @@ namespace Library.Tests
         public void J11_TraNo_TongTheoNam()
         {
             DataTable dt = Luoi("KhachHang_TraNo");
-            Them(dt, "ID", 0, "NgayTra", new DateTime(2026, 2, 1), "MaKhachHang", "A", "SoTienTra", 100000, "GhiChu", "");
-            Them(dt, "ID", 0, "NgayTra", new DateTime(2026, 5, 1), "MaKhachHang", "A", "SoTienTra", 50000, "GhiChu", "");
-            Them(dt, "ID", 0, "NgayTra", new DateTime(2025, 12, 31), "MaKhachHang", "A", "SoTienTra", 70000, "GhiChu", "");
+            Them(dt, "NgayTra", new DateTime(2026, 2, 1), "MaKhachHang", "A", "SoTienTra", 100000, "GhiChu", "");
+            Them(dt, "NgayTra", new DateTime(2026, 5, 1), "MaKhachHang", "A", "SoTienTra", 50000, "GhiChu", "");
+            Them(dt, "NgayTra", new DateTime(2025, 12, 31), "MaKhachHang", "A", "SoTienTra", 70000, "GhiChu", "");
             Controller_KhachHang_TraNo.doCHECK(dt);
             Assert.True(Controller_KhachHang_TraNo.doSAVE(dt));
             Assert.Equal(150000, Cls_KhachHang_TraNo.GetTongTienDaTra("A", 2026));

@@ -56,7 +56,7 @@ namespace Library.Tests
             dt = Controller_NhapHangChiTiet.GetDataForNhapHangChiTiet(id);
             Assert.Equal(20.0, dt.Rows[0]["SoLuong"]);
             Assert.Equal(Cls_NhapHangChiTiet.Get_ID_NhapHangCT(id, "H1"), dt.Rows[0]["ID_NhapHangCT"]);
-            Assert.True(dt.Rows[2].IsNull("ID_NhapHangCT"));
+            Assert.True((int)dt.Rows[2]["ID_NhapHangCT"] < 0);
             dt.AcceptChanges();
             dt.Rows[0]["SoLuong"] = 25;
             Controller_NhapHangChiTiet.doCHECK(dt);

@@ -18,7 +18,7 @@ namespace Library.Tests
         private void LuuNam2026()
         {
             LuuDVT();
-            Controller_DVTHoanDoi.doSAVE(Them(Luoi("DVTHoanDoi"), "Id", 0, "MaDVT_GOC", "BO", "MaDVT_HOANDOI", "CAY", "HeSo", 10).Table);
+            Controller_DVTHoanDoi.doSAVE(Them(Luoi("DVTHoanDoi"), "MaDVT_GOC", "BO", "MaDVT_HOANDOI", "CAY", "HeSo", 10).Table);
             Controller_LoaiKhachHang.doSAVE(Them(Luoi("LoaiKhachHang"), "LoaiKhachHang", 2, "STT", 1, "MoTaLoaiKhachHang", "Bán sỉ").Table);
             LuuHangHoa("H1", "Thép 10", "CAY", 25, 1);
             LuuHangHoa("H2", "Thép cuộn", "KG", 1, 2);
@@ -47,7 +47,7 @@ namespace Library.Tests
             LuuDongXuat(idA, "H2", 12.5, 20000, "KG");
             LuuDongXuat(LuuPhieuXuat("D", "Dì Sáu", new DateTime(2026, 7, 1), 0, 0), "H1", 5, 0, "CAY", true);
             LuuDongXuat(LuuPhieuXuat("D", "Dì Sáu", new DateTime(2025, 12, 31), 0, 0), "H1", 7, 0, "CAY");
-            Controller_KhachHang_TraNo.doSAVE(Them(Luoi("KhachHang_TraNo"), "ID", 0, "NgayTra", new DateTime(2026, 7, 1),
+            Controller_KhachHang_TraNo.doSAVE(Them(Luoi("KhachHang_TraNo"), "NgayTra", new DateTime(2026, 7, 1),
                 "MaKhachHang", "A", "SoTienTra", 200000, "GhiChu", "").Table);
         }
 

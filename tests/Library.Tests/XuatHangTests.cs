@@ -45,14 +45,16 @@ namespace Library.Tests
         public void J16_DongXuat_LuuSuaXoaVaTongTien()
         {
             int id = LuuPhieuXuat("A", "Anh Ba", Ngay, 0, 0);
-            DataTable dt = Luoi("XuatHangChiTiet");
-            Them(dt, "ID_XuatHang_CT", 0, "ID_XuatHang", id, "MaHangHoa", "H1", "SoLuong", 10, "DonGia", 20000, "MaDVT", "KG", "HangTraLai", false);
+            DataTable dt = Cls_XuatHangChiTiet.GetXuatHangChiTiet_SortMaHangHoa(id);
+            Them(dt, "ID_XuatHang", id, "MaHangHoa", "H1", "SoLuong", 10, "DonGia", 20000, "MaDVT", "KG", "HangTraLai", false);
+            Them(dt, "ID_XuatHang", id, "MaHangHoa", "H2", "SoLuong", 3, "DonGia", 50000, "MaDVT", "CAY", "HangTraLai", false);
             Controller_XuatHangChiTiet.doCHECK(dt);
             Assert.True(Controller_XuatHangChiTiet.doSAVE(dt));
-            LuuDongXuat(id, "H2", 3, 50000, "CAY");
             Assert.Equal(350000, Cls_XuatHangChiTiet.GetTongTienToaHang(id));
 
             dt = Luoi("SELECT * FROM XuatHangChiTiet ORDER BY ID_XuatHang_CT");
+            Assert.Equal(1, dt.Rows[0]["ID_XuatHang_CT"]);
+            Assert.Equal(2, dt.Rows[1]["ID_XuatHang_CT"]);
             dt.Rows[0]["SoLuong"] = 12.5;
             dt.Rows[1].Delete();
             Controller_XuatHangChiTiet.doCHECK(dt);
