@@ -37,7 +37,7 @@ namespace Library.Controller
                 foreach (DataRow dr in dtTonKho.Rows)
                 {
                     string mahang = dr["MaHangHoa"].ToString();
-                    int tondauky = Convert.ToInt32(dr[Controller_TonKho.fn_TonCuoiKy]);
+                    double tondauky = Convert.ToDouble(dr[Controller_TonKho.fn_TonCuoiKy]);
 
                     Cls_HangHoa_DauKy hh = new Cls_HangHoa_DauKy();
                     hh.MaHangHoa = mahang;

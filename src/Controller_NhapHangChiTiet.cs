@@ -91,7 +91,7 @@ namespace Library.Controller
                             // khi người dùng gõ số miệt mài
                             // lần đầu tiên thì không edit được, vì không có dữ liệu cũ
                             // bỏ qua trình tự update, ta tạm thời đi insert lần đấu
-                            int soluong = Convert.ToInt16(dr["SoLuong", DataRowVersion.Original]);
+                            double soluong = Convert.ToDouble(dr["SoLuong", DataRowVersion.Original]);
                             if (soluong == 0)
                                 NhapHangChiTiet.doInsert();
                             else

@@ -31,9 +31,13 @@ namespace Library.Business
                 new SqlParameter("MaKhachHang", maKhachHang), new SqlParameter("Nam", nam)));
         }
 
+        /// <summary>
+        /// Xóa số dư đầu kỳ của năm: cả công nợ khách hàng lẫn tồn kho hàng hóa.
+        /// </summary>
         public static void XoaSoDuDauKy_Nam(int nam)
         {
             DBcommon.ExecuteNonQuery_SQL("DELETE FROM KhachHang_DauKy WHERE Nam=@Nam", new SqlParameter("Nam", nam));
+            DBcommon.ExecuteNonQuery_SQL("DELETE FROM HangHoa_DauKy WHERE Nam=@Nam", new SqlParameter("Nam", nam));
         }
         #endregion
     }

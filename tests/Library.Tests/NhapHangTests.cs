@@ -58,11 +58,15 @@ namespace Library.Tests
             Assert.Equal(Cls_NhapHangChiTiet.Get_ID_NhapHangCT(id, "H1"), dt.Rows[0]["ID_NhapHangCT"]);
             Assert.True((int)dt.Rows[2]["ID_NhapHangCT"] < 0);
             dt.AcceptChanges();
-            dt.Rows[0]["SoLuong"] = 25;
+            dt.Rows[0]["SoLuong"] = 40000;
             Controller_NhapHangChiTiet.doCHECK(dt);
             Controller_NhapHangChiTiet.doSAVE(id, dt);
+            dt = Controller_NhapHangChiTiet.GetDataForNhapHangChiTiet(id);
+            dt.AcceptChanges();
+            dt.Rows[0]["SoLuong"] = 42000;
+            Controller_NhapHangChiTiet.doSAVE(id, dt);
             Assert.Equal(2L, GiaTri("SELECT COUNT(*) FROM NhapHangChiTiet"));
-            Assert.Equal(25, Cls_NhapHangChiTiet.GetSoLuong(id, "H1"));
+            Assert.Equal(42000, Cls_NhapHangChiTiet.GetSoLuong(id, "H1"));
         }
 
         [Fact]

@@ -100,9 +100,11 @@ namespace Library.Tests
             Assert.True(Controller_KetChuyen.KetChuyen(2026));
             Assert.True(Controller_KetChuyen.KetChuyen(2026));
             Assert.Equal(2L, GiaTri("SELECT COUNT(*) FROM KhachHang_DauKy WHERE Nam=2027"));
+            Assert.Equal(2L, GiaTri("SELECT COUNT(*) FROM HangHoa_DauKy WHERE Nam=2027"));
             Assert.Equal(1000000, Cls_KhachHang.GetNoDauKy("A", 2027));
             Assert.Equal(500000, Cls_KhachHang.GetNoDauKy("C", 2027));
             Assert.Equal(90, Cls_HangHoa_DauKy.GetSoDuDauKy("H1", 2027));
+            Assert.Equal(-22.5, Cls_HangHoa_DauKy.GetSoDuDauKy("H2", 2027));
             Assert.Equal(2027, Controller_CauHinh.GetNamLamViec());
         }
     }
