@@ -25,9 +25,10 @@ namespace Library
                 foreach (DataColumn cot in schema.Columns)
                     if (cot.AutoIncrement)
                     {
-                        dt.Columns[cot.ColumnName].AutoIncrementSeed = -1;
-                        dt.Columns[cot.ColumnName].AutoIncrementStep = -1;
-                        dt.Columns[cot.ColumnName].AutoIncrement = true;
+                        DataColumn khoa = dt.Columns[cot.ColumnName];
+                        khoa.AutoIncrementSeed = -1;
+                        khoa.AutoIncrementStep = -1;
+                        khoa.AutoIncrement = true;
                     }
                 return dt;
             }
