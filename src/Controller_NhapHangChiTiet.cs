@@ -40,7 +40,7 @@ namespace Library.Controller
                         drRow["SoLuong"] = sl;
 
                         // The detail key is only set when a saved line exists, so items with
-                        // quantity 0 have no key.
+                        // quantity 0 keep the grid's temporary key.
                         if (sl > 0)
                             drRow[str_Key_Description] = Cls_NhapHangChiTiet.Get_ID_NhapHangCT(idNhapHang, mahang);
                     }
@@ -130,8 +130,6 @@ namespace Library.Controller
             {
                 if (dr.RowState == DataRowState.Deleted) break;
                 string stt = dr[str_Key_Description].ToString();
-                // Rows of items with no saved line have no key and are not checked.
-                if (stt == string.Empty) continue;
                 DataRow[] rs = dtData.Select("ID_NhapHangCT='" + stt + "'");
                 if (rs.Length > 1)
                 {
