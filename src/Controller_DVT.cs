@@ -42,9 +42,9 @@ namespace Library.Controller
                         case DataRowState.Modified:
                             {
                                 setDVT(ref ccDVT, dr);
-                                // For an edited row the lookup key is the current code, not the
-                                // original one.
-                                ccDVT.MaDVT_find = dr["MaDVT"].ToString();
+                                // For an edited row the lookup key is the original code, so an
+                                // edited code renames the stored row.
+                                ccDVT.MaDVT_find = dr["MaDVT", DataRowVersion.Original].ToString();
                                 ccDVT.doUpdate();
                                 break;
                             }

@@ -33,10 +33,10 @@ namespace Library.Controller
                     {
                         case DataRowState.Modified:
                             setDVTHoanDoi(ref DVTHoanDoi, dr);
-                            // Id is both the value written and the filter used to find the row to
-                            // update.
+                            // Id is the value written; the row to update is found by its original
+                            // Id.
                             DVTHoanDoi.Id = Convert.ToInt32(dr["Id"]);
-                            DVTHoanDoi.Id_find = Convert.ToInt32(dr["Id"]);
+                            DVTHoanDoi.Id_find = Convert.ToInt32(dr["Id", DataRowVersion.Original]);
                             DVTHoanDoi.doUpdate();
                             break;
 

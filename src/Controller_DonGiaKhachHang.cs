@@ -38,7 +38,7 @@ namespace Library.Controller
                     {
                         case DataRowState.Modified:
                             setDonGiaKhachHang(ref DonGiaKhachHang, dr);
-                            DonGiaKhachHang.ID_DonGiaKhachHang_find = Convert.ToInt32(dr["ID_DonGiaKhachHang"]);
+                            DonGiaKhachHang.ID_DonGiaKhachHang_find = Convert.ToInt32(dr["ID_DonGiaKhachHang", DataRowVersion.Original]);
                             DonGiaKhachHang.doUpdate();
                             break;
 

@@ -51,9 +51,9 @@ namespace Library.Controller
                         case DataRowState.Modified:
                             {
                                 setHangHoa(ref ccHangHoa, dr);
-                                // The lookup key comes from the current value of the row, so an
-                                // edited code is searched under its new value.
-                                ccHangHoa.MaHangHoa_find = dr["MaHangHoa"].ToString();
+                                // The lookup key comes from the original value of the row, so an
+                                // edited code renames the stored product.
+                                ccHangHoa.MaHangHoa_find = dr["MaHangHoa", DataRowVersion.Original].ToString();
                                 ccHangHoa.doUpdate();
                                 // The list update always runs right after the product row itself
                                 // is updated.

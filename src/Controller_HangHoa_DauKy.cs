@@ -37,7 +37,7 @@ namespace Library.Controller
                             // The ID column name is the same string as the key description
                             // constant.
                             HangHoa_DauKy.ID = Convert.ToInt32(dr[str_Key_Description]);
-                            HangHoa_DauKy.ID_find = Convert.ToInt32(dr[str_Key_Description]);
+                            HangHoa_DauKy.ID_find = Convert.ToInt32(dr[str_Key_Description, DataRowVersion.Original]);
                             HangHoa_DauKy.doUpdate();
                             break;
 

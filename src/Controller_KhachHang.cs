@@ -59,7 +59,7 @@ namespace Library.Controller
                                 setKhachHang(ref khachHang, dr);
                                 // The first column holds the key before editing and is used to
                                 // find the record, so it must stay the customer code column.
-                                khachHang.MaKhachHang_find = dr[0].ToString();
+                                khachHang.MaKhachHang_find = dr[0, DataRowVersion.Original].ToString();
                                 khachHang.doUpdate();
                                 khachHang.Hidden = Convert.ToBoolean(dr["Hidden"]);
                                 khachHang.doUpdateHidden();

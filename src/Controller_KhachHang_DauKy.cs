@@ -68,7 +68,7 @@ namespace Library.Controller
                     {
                         case (DataRowState.Modified):
                             setKhachHang_DauKy(ref KhachHang_DauKy, dr);
-                            KhachHang_DauKy.ID_find = Convert.ToInt32(dr[str_Key_Description]);
+                            KhachHang_DauKy.ID_find = Convert.ToInt32(dr[str_Key_Description, DataRowVersion.Original]);
                             KhachHang_DauKy.doUpdate();
                             break;
                         case (DataRowState.Added):

@@ -38,7 +38,7 @@ namespace Library.Controller
 				{
 					case (DataRowState.Modified):
 						setKhachHang_TraNo(ref KhachHang_TraNo, dr);
-						KhachHang_TraNo.ID_find = Convert.ToInt32(dr[str_Key_Description]);
+						KhachHang_TraNo.ID_find = Convert.ToInt32(dr[str_Key_Description, DataRowVersion.Original]);
 						KhachHang_TraNo.doUpdate();
 						break;
 					case (DataRowState.Added):

@@ -35,10 +35,9 @@ namespace Library.Controller
                     {
                         case (DataRowState.Modified):
                             setLoaiHang(ref LoaiHang, dr);
-                            // The update key is the current LoaiHang value, so changing a category
-                            // code in the grid updates the row that has the new code, not the old
-                            // one.
-                            LoaiHang.LoaiHang_find = Convert.ToInt32(dr["LoaiHang"]);
+                            // The update key is the original LoaiHang value, so changing a
+                            // category code in the grid updates the old row to the new code.
+                            LoaiHang.LoaiHang_find = Convert.ToInt32(dr["LoaiHang", DataRowVersion.Original]);
                             LoaiHang.doUpdate();
                             break;
                         case (DataRowState.Added):
@@ -61,8 +60,7 @@ namespace Library.Controller
 
         /// <summary>
         /// Throws on the first changed key that occurs more than once in the whole table, not just
-        /// among the changes. The loop ends at the first deleted row, so later changes go
-        /// unchecked.
+        /// among the changes. Deleted rows are skipped.
         /// </summary>
         public static void doCHECK(DataTable dtData)
         {
@@ -71,7 +69,7 @@ namespace Library.Controller
             foreach (DataRow dr in drc)
             {
                 if (dr.RowState == DataRowState.Deleted)
-                    break;
+                    continue;
                 string strKey = dr["LoaiHang"].ToString();
                 // The key is placed into the filter inside quotes, so a key containing a quote
                 // breaks the expression.

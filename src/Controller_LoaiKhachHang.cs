@@ -29,7 +29,7 @@ namespace Library.Controller
                     {
                         case DataRowState.Modified:
                             setLoaiKhachHang(ref LoaiKhachHang, dr);
-                            LoaiKhachHang.LoaiKhachHang_find = Convert.ToInt32(dr["LoaiKhachHang"]);
+                            LoaiKhachHang.LoaiKhachHang_find = Convert.ToInt32(dr["LoaiKhachHang", DataRowVersion.Original]);
                             LoaiKhachHang.doUpdate();
                             break;
                         case DataRowState.Added:

@@ -40,8 +40,8 @@ namespace Library.Controller
                         case DataRowState.Modified:
                             {
                                 setNhapHang(ref ccNhapHang, dr);
-                                // The update is located by the row's current ID_NhapHang.
-                                ccNhapHang.ID_NhapHang_find = Convert.ToInt32(dr["ID_NhapHang"]);
+                                // The update is located by the row's original ID_NhapHang.
+                                ccNhapHang.ID_NhapHang_find = Convert.ToInt32(dr["ID_NhapHang", DataRowVersion.Original]);
                                 ccNhapHang.doUpdate();
                                 break;
                             }

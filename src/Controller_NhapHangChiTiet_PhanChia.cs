@@ -48,7 +48,7 @@ namespace Library.Controller
 							{
 								setNhapHangChiTiet_PhanChia(ref ccNhapHangChiTiet_PhanChia,dr);
                                 // The lookup key is ID_NHPC. The ID column is not used for it.
-                                ccNhapHangChiTiet_PhanChia.ID_NHPC_find = Convert.ToInt32(dr["ID_NHPC"]);
+                                ccNhapHangChiTiet_PhanChia.ID_NHPC_find = Convert.ToInt32(dr["ID_NHPC", DataRowVersion.Original]);
 								ccNhapHangChiTiet_PhanChia.doUpdate();
 								break;
 							}

@@ -54,9 +54,9 @@ namespace Library.Controller
                         case DataRowState.Modified:
                             {
                                 setXuatHang(ref ccXuatHang, dr);
-                                // The key for the update comes from the current ID value of the
+                                // The key for the update comes from the original ID value of the
                                 // row.
-                                ccXuatHang.ID_XuatHang_find = Convert.ToInt32(dr[str_Key_Description]);
+                                ccXuatHang.ID_XuatHang_find = Convert.ToInt32(dr[str_Key_Description, DataRowVersion.Original]);
                                 ccXuatHang.doUpdate();
                                 break;
                             }

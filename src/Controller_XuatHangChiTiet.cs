@@ -48,7 +48,7 @@ namespace Library.Controller
                     {
                         case (DataRowState.Modified):
                             setXuatHangChiTiet(ref XuatHangChiTiet, dr);
-                            XuatHangChiTiet.ID_XuatHang_CT_find = Convert.ToInt32(dr[str_Key_Description]);
+                            XuatHangChiTiet.ID_XuatHang_CT_find = Convert.ToInt32(dr[str_Key_Description, DataRowVersion.Original]);
                             XuatHangChiTiet.doUpdate();
                             break;
                         case (DataRowState.Added):

@@ -53,6 +53,9 @@ namespace Library.Business
             PropertyInfo[] cot = CacCot(chon);
             DBcommon.ExecuteNonQuery_SQL("UPDATE " + tenBang + " SET " + string.Join(",", cot.Select(c => c.Name + "=@" + c.Name))
                 + " WHERE " + khoa + "=@" + khoa + "_find", ThamSo(cot).Append(ThamSoKhoa()).ToArray());
+            // Khóa vừa được ghi (có thể đã đổi mã): lần cập nhật sau tìm dòng theo khóa mới.
+            if (cot.Any(c => c.Name == khoa))
+                GetType().GetProperty(khoa + "_find").SetValue(this, GetType().GetProperty(khoa).GetValue(this));
         }
 
         #endregion

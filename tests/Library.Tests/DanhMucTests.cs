@@ -40,9 +40,14 @@ namespace Library.Tests
             dt.AcceptChanges();
             Assert.False(Controller_DVT.doSAVE(dt));
 
-            Them(dt, "MaDVT", "CAY", "TenDVT", "Cây 2");
+            dt.Rows[0]["MaDVT"] = "CAYT";
+            Assert.True(Controller_DVT.doSAVE(dt));
+            Assert.Equal("Cây thép", Controller_DVT.GetTenDVT("CAYT"));
+            Assert.Equal("", Controller_DVT.GetTenDVT("CAY"));
+
+            Them(dt, "MaDVT", "CAYT", "TenDVT", "Cây 2");
             Exception ex = Assert.Throws<Exception>(() => Controller_DVT.doCHECK(dt));
-            Assert.Equal(Controller_Common.ThongBaoNhapBiTrung(Controller_DVT.str_Key_Description, "CAY"), ex.Message);
+            Assert.Equal(Controller_Common.ThongBaoNhapBiTrung(Controller_DVT.str_Key_Description, "CAYT"), ex.Message);
         }
 
         [Fact]
@@ -89,14 +94,17 @@ namespace Library.Tests
             Assert.True(Controller_LoaiHang.doSAVE(dt));
             dt = Luoi("SELECT * FROM LoaiHang ORDER BY LoaiHang");
             Assert.Equal(2, dt.Rows[1]["STT"]);
+            dt.Rows[0]["LoaiHang"] = 3;
             dt.Rows[0]["MoTaLoaiHang"] = "Thép tròn";
             dt.Rows[1].Delete();
             Controller_LoaiHang.doSAVE(dt);
-            Assert.Equal("Thép tròn", GiaTri("SELECT MoTaLoaiHang FROM LoaiHang WHERE LoaiHang=1"));
+            Assert.Equal("Thép tròn", GiaTri("SELECT MoTaLoaiHang FROM LoaiHang WHERE LoaiHang=3"));
             Assert.Equal(1L, GiaTri("SELECT COUNT(*) FROM LoaiHang"));
 
             dt = Luoi("LoaiHang");
-            Them(dt, "LoaiHang", 1, "STT", 0, "MoTaLoaiHang", "Lặp");
+            dt.Rows[0].Delete();
+            Them(dt, "LoaiHang", 5, "STT", 0, "MoTaLoaiHang", "Thép góc");
+            Them(dt, "LoaiHang", 5, "STT", 0, "MoTaLoaiHang", "Lặp");
             Assert.Throws<Exception>(() => Controller_LoaiHang.doCHECK(dt));
             Assert.Equal("Danh mục sản phẩm thép: Thép tròn", Controller_LoaiHang.getTieuDeLoaiHang("Thép tròn"));
         }
@@ -110,14 +118,15 @@ namespace Library.Tests
             Controller_LoaiKhachHang.doCHECK(dt);
             Assert.True(Controller_LoaiKhachHang.doSAVE(dt));
             dt = Luoi("SELECT * FROM LoaiKhachHang ORDER BY LoaiKhachHang");
+            dt.Rows[1]["LoaiKhachHang"] = 3;
             dt.Rows[1]["MoTaLoaiKhachHang"] = "Đại lý";
             dt.Rows[0].Delete();
             Controller_LoaiKhachHang.doSAVE(dt);
-            Assert.Equal("Đại lý", GiaTri("SELECT MoTaLoaiKhachHang FROM LoaiKhachHang"));
+            Assert.Equal("Đại lý", GiaTri("SELECT MoTaLoaiKhachHang FROM LoaiKhachHang WHERE LoaiKhachHang=3"));
             Assert.Equal(1L, GiaTri("SELECT COUNT(*) FROM LoaiKhachHang"));
 
             dt = Luoi("LoaiKhachHang");
-            Them(dt, "LoaiKhachHang", 2, "STT", 3, "MoTaLoaiKhachHang", "Lặp");
+            Them(dt, "LoaiKhachHang", 3, "STT", 3, "MoTaLoaiKhachHang", "Lặp");
             Assert.Throws<Exception>(() => Controller_LoaiKhachHang.doCHECK(dt));
         }
 
@@ -148,6 +157,12 @@ namespace Library.Tests
 
             Them(dt, "MaHangHoa", "H2", "ViTriRec", 0);
             Assert.Throws<Exception>(() => Controller_HangHoa.doCHECK(dt));
+
+            dt = Luoi("HangHoa");
+            dt.Rows[0]["MaHangHoa"] = "H2A";
+            dt.Rows[0]["ViTriRec"] = 5;
+            Assert.True(Controller_HangHoa.doSAVE(dt));
+            Assert.Equal(5, Cls_HangHoa.getDataTable_My("H2A").Rows[0]["ViTriRec"]);
         }
 
         [Fact]
@@ -170,9 +185,15 @@ namespace Library.Tests
             Assert.Equal("Chú Ba", Cls_XuatHang.getDataTable_My(id).Rows[0]["TenKhachHang"]);
             Assert.Equal(true, Cls_KhachHang.getDataTable_My("A").Rows[0]["Hidden"]);
 
-            Assert.True(Controller_KhachHang.IsBanLe("L"));
+            dt = Luoi("SELECT * FROM KhachHang WHERE MaKhachHang='L'");
+            dt.Rows[0]["MaKhachHang"] = "LE";
+            dt.Rows[0]["Hidden"] = true;
+            Assert.True(Controller_KhachHang.doSAVE(dt));
+            Assert.Equal(true, Cls_KhachHang.getDataTable_My("LE").Rows[0]["Hidden"]);
+
+            Assert.True(Controller_KhachHang.IsBanLe("LE"));
             Assert.False(Controller_KhachHang.IsBanLe("A"));
-            Assert.False(Controller_KhachHang.IsBanLe("X"));
+            Assert.False(Controller_KhachHang.IsBanLe("L"));
         }
 
         [Fact]

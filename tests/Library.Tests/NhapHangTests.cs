@@ -59,6 +59,7 @@ namespace Library.Tests
             Assert.True((int)dt.Rows[2]["ID_NhapHangCT"] < 0);
             dt.AcceptChanges();
             dt.Rows[0]["SoLuong"] = 40000;
+            dt.Rows[2].Delete();
             Controller_NhapHangChiTiet.doCHECK(dt);
             Controller_NhapHangChiTiet.doSAVE(id, dt);
             dt = Controller_NhapHangChiTiet.GetDataForNhapHangChiTiet(id);

@@ -25,6 +25,7 @@ namespace Library.Tests
             Assert.Equal(0, Controller_XuatHang.GetThanhToan(id + 1));
 
             DataTable dt = Luoi("XuatHang");
+            dt.Rows[0]["ID_XuatHang"] = id + 10;
             dt.Rows[0]["ThanhToan"] = 350000;
             dt.Rows[0]["PhiVanChuyen"] = 60000;
             Controller_XuatHang.doCHECK(dt);
@@ -32,7 +33,7 @@ namespace Library.Tests
             Assert.Equal(350000, Controller_XuatHang.GetThanhToan(id));
             Assert.Equal(60000, Cls_XuatHang.getDataTable_My(id).Rows[0]["PhiVanChuyen"]);
 
-            dt.AcceptChanges();
+            dt = Luoi("XuatHang");
             Them(dt, "ID_XuatHang", id, "NgayXuat", Ngay);
             Assert.Throws<Exception>(() => Controller_XuatHang.doCHECK(dt));
             dt.RejectChanges();
