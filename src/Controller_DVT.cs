@@ -94,8 +94,8 @@ public static void doCHECK(DataTable dtData)
             {
                 String MaDVT = dr["MaDVT"].ToString();
                 // The whole table is searched, so a count above one means another row has the same
-                // unit code.
-                DataRow[] rowsFind = dtData.Select("MaDVT='" + MaDVT + "'");
+                // unit code. A quote in the code is doubled inside the filter's quotes.
+                DataRow[] rowsFind = dtData.Select("MaDVT='" + MaDVT.Replace("'", "''") + "'");
                 if (rowsFind.Length > 1)
                 {
                     throw new Exception(Controller_Common.ThongBaoNhapBiTrung(str_Key_Description, MaDVT));

@@ -60,8 +60,8 @@ namespace Library.Controller
         }
 
         /// <summary>
-        /// Rejects edits that leave the same Id on more than one row; stops at the first deleted
-        /// change.
+        /// Rejects edits that leave the same Id on more than one row; deleted changes are
+        /// skipped.
         /// </summary>
         public static void doCHECK(DataTable dtData)
         {
@@ -69,7 +69,7 @@ namespace Library.Controller
             DataRowCollection drc = dtData.GetChanges().Rows;
             foreach (DataRow dr in drc)
             {
-                if (dr.RowState == DataRowState.Deleted) break;
+                if (dr.RowState == DataRowState.Deleted) continue;
                 string stt = dr["Id"].ToString();
                 DataRow[] rs = dtData.Select("Id='" + stt + "'");
                 if (rs.Length > 1)

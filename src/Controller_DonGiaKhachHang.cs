@@ -73,9 +73,8 @@ namespace Library.Controller
             DataRowCollection drc = dtData.GetChanges().Rows;
             foreach (DataRow dr in drc)
             {
-                // Stops at the first deleted row, so rows after it in the change set are not
-                // checked.
-                if (dr.RowState == DataRowState.Deleted) break;
+                // Deleted rows are skipped; the rows after them are still checked.
+                if (dr.RowState == DataRowState.Deleted) continue;
                 string stt = dr["ID_DonGiaKhachHang"].ToString();
                 DataRow[] rs = dtData.Select("ID_DonGiaKhachHang='" + stt + "'");
                 if (rs.Length > 1)

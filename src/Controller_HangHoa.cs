@@ -110,8 +110,8 @@ namespace Library.Controller
                     String MaHangHoa = dr["MaHangHoa"].ToString();
                     // The search covers the whole table, not just the changes, so a new code that
                     // matches an unchanged row is also caught. The code is put inside quotes in
-                    // the filter text.
-                    DataRow[] rowsFind = dtData.Select("MaHangHoa='" + MaHangHoa + "'");
+                    // the filter text, with its own quotes doubled.
+                    DataRow[] rowsFind = dtData.Select("MaHangHoa='" + MaHangHoa.Replace("'", "''") + "'");
                     // One match is the row itself, so two or more means the code is a duplicate.
                     if (rowsFind.Length > 1)
                     {

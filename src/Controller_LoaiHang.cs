@@ -14,12 +14,11 @@ namespace Library.Controller
         public const string str_Key_Description = "Mã loại sản phẩm";
 
         /// <summary>
-        /// STT and the lookup key both come from the LoaiHang column, so the sort order always
-        /// equals the category code.
+        /// STT is the category's sort order, read from the STT column.
         /// </summary>
         private static void setLoaiHang(ref Cls_LoaiHang LoaiHang, DataRow dr)
         {
-            LoaiHang.STT = Convert.ToInt32(dr["LoaiHang"]);
+            LoaiHang.STT = Convert.ToInt32(dr["STT"]);
             LoaiHang.LoaiHang = Convert.ToInt32(dr["LoaiHang"]);
             LoaiHang.MoTaLoaiHang = dr["MoTaLoaiHang"].ToString();
         }

@@ -128,7 +128,7 @@ namespace Library.Controller
             DataRowCollection drc = dtData.GetChanges().Rows;
             foreach (DataRow dr in drc)
             {
-                if (dr.RowState == DataRowState.Deleted) break;
+                if (dr.RowState == DataRowState.Deleted) continue;
                 string stt = dr[str_Key_Description].ToString();
                 DataRow[] rs = dtData.Select("ID_NhapHangCT='" + stt + "'");
                 if (rs.Length > 1)

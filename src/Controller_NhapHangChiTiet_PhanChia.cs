@@ -99,8 +99,8 @@ public static void doCHECK(DataTable dtData)
                 // Only rows added since the last AcceptChanges are checked here.
                 if (dr.RowState == DataRowState.Added)// thêm mới
                 {
-                // kiem tra trung ma khach hang
-                    if (Cls_KhachHang.Exits_Key(ID))
+                // kiem tra trung ma lo hang
+                    if (Cls_NhapHangChiTiet_PhanChia.Exits_Key(ID))
                         throw new Exception(Controller_Common.ThongBaoNhapBiTrung(str_Key_Description, ID));
                 }
             }

@@ -71,8 +71,8 @@ namespace Library.Controller
         }
 
         /// <summary>
-        /// Rejects a changed ID_XuatHang_CT that occurs more than once in the table; the check
-        /// stops at the first deleted change.
+        /// Rejects a changed ID_XuatHang_CT that occurs more than once in the table; deleted
+        /// changes are skipped.
         /// </summary>
         public static void doCHECK(DataTable dtData)
         {
@@ -81,7 +81,7 @@ namespace Library.Controller
             foreach (DataRow dr in drc)
             {
                 if (dr.RowState == DataRowState.Deleted)
-                    break;
+                    continue;
                 string strKey = dr[str_Key_Description].ToString();
                 DataRow[] drF = dtData.Select(str_Key_Description + "='" + strKey + "'");
                 if (drF.Length > 1)

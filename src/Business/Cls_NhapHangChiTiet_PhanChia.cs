@@ -23,6 +23,12 @@ namespace Library.Business
         #endregion
 
         #region ---------- Truy vấn --------
+        public static bool Exits_Key(string id_NHPC)
+        {
+            return Convert.ToInt32(GiaTriDau(0, "SELECT COUNT(*) FROM NhapHangChiTiet_PhanChia WHERE ID_NHPC=@ID_NHPC",
+                new SqlParameter("ID_NHPC", id_NHPC))) > 0;
+        }
+
         /// <summary>
         /// Các cây còn lại (ID_XuatHang = -1) của sản phẩm.
         /// </summary>

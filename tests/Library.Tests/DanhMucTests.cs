@@ -93,7 +93,7 @@ namespace Library.Tests
             Controller_LoaiHang.doCHECK(dt);
             Assert.True(Controller_LoaiHang.doSAVE(dt));
             dt = Luoi("SELECT * FROM LoaiHang ORDER BY LoaiHang");
-            Assert.Equal(2, dt.Rows[1]["STT"]);
+            Assert.Equal(0, dt.Rows[1]["STT"]);
             dt.Rows[0]["LoaiHang"] = 3;
             dt.Rows[0]["MoTaLoaiHang"] = "Thép tròn";
             dt.Rows[1].Delete();
@@ -200,7 +200,7 @@ namespace Library.Tests
         public void J8_DonGiaKhachHang_TaoLamMoiVaLayGia()
         {
             LuuDVT();
-            Controller_LoaiHang.doSAVE(Them(Luoi("LoaiHang"), "LoaiHang", 1, "MoTaLoaiHang", "Thép cây").Table);
+            Controller_LoaiHang.doSAVE(Them(Luoi("LoaiHang"), "LoaiHang", 1, "STT", 1, "MoTaLoaiHang", "Thép cây").Table);
             LuuHangHoa("H1", "Thép 10", "CAY", 7.5, 1);
             LuuHangHoa("H2", "Thép 12", "CAY", 9, 2);
 
