@@ -18,15 +18,15 @@ namespace Library.Controller
             DataTable dt = Cls_XuatHangChiTiet.GetView_CongNoKhachHang(date);
             dt.Columns.Add(fn_TongTienToaHang, typeof(double));
             dt.Columns.Add(fn_ConLai, typeof(double));
-            string stt = string.Empty;
+            string maKhachHang = string.Empty;
             double TongTienToaHang, ThanhToan;
             foreach (DataRow dr in dt.Rows)
             {
-                stt = dr["MaKhachHang"].ToString();
+                maKhachHang = dr["MaKhachHang"].ToString();
                 ThanhToan = Convert.ToDouble(dr["ThanhToan"]);
                 // Invoice total is looked up per customer up to the given date, then this row's
                 // shipping fee is added; e.g. 1,000,000 goods + 50,000 shipping = 1,050,000.
-                TongTienToaHang = Cls_XuatHangChiTiet.GetTongTienToaHang(stt, date) + Convert.ToDouble(dr["PhiVanChuyen"]);
+                TongTienToaHang = Cls_XuatHangChiTiet.GetTongTienToaHang(maKhachHang, date) + Convert.ToDouble(dr["PhiVanChuyen"]);
 
                 dr[fn_TongTienToaHang] = TongTienToaHang;
                 // Remaining is total minus the row's ThanhToan; e.g. 1,050,000 - 800,000 =
@@ -105,7 +105,6 @@ namespace Library.Controller
 
                 int id_XuatHang;
                 double TongTienToaHang, ThanhToan, PhiVanChuyen, ConLai;
-                string mavxuathang = string.Empty;
                 double NoDauKy = Cls_KhachHang.GetNoDauKy(maKhachHang,nam);
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -116,7 +115,6 @@ namespace Library.Controller
                     TongTienToaHang = Cls_XuatHangChiTiet.GetTongTienToaHang(id_XuatHang);
                     ConLai = TongTienToaHang + PhiVanChuyen - ThanhToan;
 
-                    mavxuathang = dr["MaXuatHang"].ToString();
                     // The shipment code is overwritten with a label for display, so callers cannot
                     // read the real code from this table.
                     dr["MaXuatHang"] = "Mua hàng";
@@ -124,16 +122,11 @@ namespace Library.Controller
                     dr[fn_ConLai] = ConLai;
                 }
 
-                DateTime datePublish;
                 DataRow RowTraNo;
                 // Each repayment becomes its own row carrying only date, amount and label; its
                 // ConLai stays at the default 0.
                 foreach (DataRow drTraNo in dtTraNo.Rows)
                 {
-                    datePublish = Convert.ToDateTime(drTraNo["NgayTra"]);
-                    DataRow[] drs = dt.Select("Year=" + datePublish.Year +
-                        " AND Month=" + datePublish.Month + " AND Day=" + datePublish.Day);
-
                     RowTraNo = dt.NewRow();
                     RowTraNo["SoTienTra"] = drTraNo["SoTienTra"];
                     RowTraNo["NgayXuat"] = drTraNo["NgayTra"];
