@@ -143,7 +143,7 @@ namespace Library.Controller
                 int ID_XuatHang = Convert.ToInt32(dr["ID_XuatHang"]);
                 dv.RowFilter = "ID_XuatHang=" + ID_XuatHang;
                 DataTable dtData = dv.ToTable();
-                double ThanhTien = 0;
+                double SoLuong = 0;
                 string SoLuong_STR = string.Empty;
                 for (int i = 0; i < dtData.Rows.Count; i++)
                 {
@@ -151,9 +151,7 @@ namespace Library.Controller
                     string MaHangHoa_New = string.Empty;
                     string DVT = dtData.Rows[i]["MaDVT"].ToString();
                     bool TL = Convert.ToBoolean(dtData.Rows[i]["HangTraLai"]);
-                    // ThanhTien here holds the summed quantity of the current product run; it
-                    // becomes money only when multiplied by DonGia.
-                    ThanhTien += Convert.ToDouble(dtData.Rows[i]["SoLuong"]);
+                    SoLuong += Convert.ToDouble(dtData.Rows[i]["SoLuong"]);
                     
                     if (i < dtData.Rows.Count - 1)
                     {
@@ -186,16 +184,16 @@ namespace Library.Controller
                             int KG_Len = KG_Ar.Length;
                             if (KG_Len > 0)
                                 KG_ = " (" + KG_Len + "b)";
-                            KG = KG_ + str_equa + ThanhTien.ToString();
+                            KG = KG_ + str_equa + SoLuong.ToString();
                         }
                         datarow[fn_Value] = VsSLKG + KG + " " + Controller_DVT.GetTenDVT(DVT);
                         // Only the unit price of the last line in a run is used for the whole run.
                         int DonGia = Convert.ToInt32(dtData.Rows[i]["DonGia"]);
                         datarow["DonGia"] = DonGia;
-                        datarow[fn_ThanhTien] = DonGia*ThanhTien;
+                        datarow[fn_ThanhTien] = DonGia*SoLuong;
                         dtNew.Rows.Add(datarow);
                         SoLuong_STR = string.Empty;
-                        ThanhTien = 0;
+                        SoLuong = 0;
                     }
                     else
                     {
@@ -217,14 +215,14 @@ namespace Library.Controller
             DataTable dt = CreateDataTable_BaoCaoXuatHang_TheoKhachHang();
             DataTable dtData = Cls_XuatHangChiTiet.GetXuatHangChiTiet_SortMaHangHoa(idXuatHang);
             string SoLuong_STR = string.Empty;
-            double ThanhTien = 0;
+            double SoLuong = 0;
             for (int i = 0; i < dtData.Rows.Count; i++)
             {
                 string MaHangHoa_Old = dtData.Rows[i]["MaHangHoa"].ToString();
                 string MaHangHoa_New = string.Empty;
                 string DVT = dtData.Rows[i]["MaDVT"].ToString();
                 bool TL = Convert.ToBoolean(dtData.Rows[i]["HangTraLai"]);
-                ThanhTien += Convert.ToDouble(dtData.Rows[i]["SoLuong"]);
+                SoLuong += Convert.ToDouble(dtData.Rows[i]["SoLuong"]);
                 if (i < dtData.Rows.Count - 1)
                 {
                     MaHangHoa_New = dtData.Rows[i + 1]["MaHangHoa"].ToString();
@@ -246,15 +244,15 @@ namespace Library.Controller
                         int KG_Len = KG_Ar.Length;
                         if (KG_Len > 0)
                             KG_ = " (" + KG_Len + "b)";
-                        KG = KG_ + str_equa + ThanhTien.ToString();
+                        KG = KG_ + str_equa + SoLuong.ToString();
                     }
                     datarow[fn_Value] = VsSLKG + KG + " " + Controller_DVT.GetTenDVT(DVT);
                     int DonGia = Convert.ToInt32(dtData.Rows[i]["DonGia"]);
                     datarow["DonGia"] = DonGia;
-                    datarow[fn_ThanhTien] = DonGia * ThanhTien;
+                    datarow[fn_ThanhTien] = DonGia * SoLuong;
                     dt.Rows.Add(datarow);
                     SoLuong_STR = string.Empty;
-                    ThanhTien = 0;
+                    SoLuong = 0;
                 }
                 else
                 {
@@ -385,8 +383,8 @@ namespace Library.Controller
                 {
                     DataRow datarow = dtNew.NewRow();
                     SoLuong_STR += dtData.Rows[i]["SoLuong"].ToString() + " " + dtData.Rows[i]["TenDVT"].ToString() + " (" + dtData.Rows[i]["TenKhachHang"].ToString() + ") + ";
-                    // Removes the trailing " + ", which is 3 characters long.
-                    datarow[fn_Value] = SoLuong_STR.Substring(0, SoLuong_STR.Length - 3);
+                    // Removes the trailing " + ".
+                    datarow[fn_Value] = SoLuong_STR.Substring(0, SoLuong_STR.Length - str_add.Length);
                     datarow["MaHangHoa"] = dtData.Rows[i]["MaHangHoa"].ToString();
                     datarow["SoLuong"] = SoLuong;
                     datarow["TenDVT"] = Cls_HangHoa.GetTenDVT(MaHangHoa_Old);
@@ -416,7 +414,7 @@ namespace Library.Controller
             {
                 TenHangHoa = dr["TenHangHoa"].ToString();
                 if (TenHangHoa.Contains("["))
-                    dr["TenHangHoa"] = TenHangHoa.Split('[')[0].ToString();
+                    dr["TenHangHoa"] = TenHangHoa.Split('[')[0];
             }
             return data;
         }
