@@ -34,7 +34,7 @@ namespace Library.Controller
             khachHang.TenKhachHang = dr["TenKhachHang"].ToString();
             khachHang.DiaChi = dr["DiaChi"].ToString();
             khachHang.DienThoai = dr["DienThoai"].ToString();
-            khachHang.LoaiKhachHang = (int)Convert.ToInt16(dr["LoaiKhachHang"]);
+            khachHang.LoaiKhachHang = Convert.ToInt16(dr["LoaiKhachHang"]);
             khachHang.NoDauKy = Convert.ToDouble(dr["NoDauKy"]);
         }
         /// <summary>

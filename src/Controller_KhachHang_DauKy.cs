@@ -26,8 +26,8 @@ namespace Library.Controller
                 Cls_KhachHang_DauKy KHDK = new Cls_KhachHang_DauKy();
                 // A non-zero count means the customer already has a row for this year, so no
                 // duplicate is inserted.
-                int continue_ = Count_MaKhachHang_And_Nam(MaKhachHang, nam);
-                if (continue_ == 0)
+                int allrows = Count_MaKhachHang_And_Nam(MaKhachHang, nam);
+                if (allrows == 0)
                 {
                     KHDK.MaKhachHang = MaKhachHang;
                     KHDK.Nam = nam;

@@ -23,7 +23,7 @@ namespace Library.Controller
 		private static void setNhapHangChiTiet_PhanChia(ref Cls_NhapHangChiTiet_PhanChia NhapHangChiTiet_PhanChia , DataRow dr)
 		{
 			NhapHangChiTiet_PhanChia.ID_NhapHangCT = Convert.ToInt32(dr["ID_NhapHangCT"]);
-			NhapHangChiTiet_PhanChia.SoThuTu = (int)Convert.ToInt16(dr["SoThuTu"]);
+			NhapHangChiTiet_PhanChia.SoThuTu = Convert.ToInt16(dr["SoThuTu"]);
 			NhapHangChiTiet_PhanChia.TrongLuong = Convert.ToDouble(dr["TrongLuong"]);
             NhapHangChiTiet_PhanChia.ID_XuatHang = -1;
 		}
