@@ -6,11 +6,11 @@ using Xunit;
 
 namespace Library.Tests
 {
-    /// <summary>Catalogs and settings: jobs J1-J8.</summary>
+    /// <summary>Catalogs and settings.</summary>
     public class DanhMucTests : CoSoDuLieu
     {
         [Fact]
-        public void J1_NamLamViec_TaoVaCapNhat()
+        public void NamLamViec_TaoVaCapNhat()
         {
             Assert.Equal(DateTime.Now.Year, Controller_CauHinh.GetNamLamViec());
             Assert.True(Cls_CauHinh.Exits_Key(1));
@@ -21,7 +21,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J2_DVT_LuuSuaXoaVaKiemTraTrung()
+        public void DVT_LuuSuaXoaVaKiemTraTrung()
         {
             DataTable dt = Luoi("DVT");
             Them(dt, "MaDVT", "KG", "TenDVT", "Kilogam");
@@ -64,7 +64,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J3_DVTHoanDoi_DoiHaiChieu()
+        public void DVTHoanDoi_DoiHaiChieu()
         {
             DataTable dt = Luoi("DVTHoanDoi");
             Them(dt, "MaDVT_GOC", "BO", "MaDVT_HOANDOI", "CAY", "HeSo", 10);
@@ -85,7 +85,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J4_LoaiHang_LuuSuaXoaVaKiemTraTrung()
+        public void LoaiHang_LuuSuaXoaVaKiemTraTrung()
         {
             DataTable dt = Luoi("LoaiHang");
             Them(dt, "LoaiHang", 1, "STT", 0, "MoTaLoaiHang", "Thép cây");
@@ -110,7 +110,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J5_LoaiKhachHang_LuuSuaXoaVaKiemTraTrung()
+        public void LoaiKhachHang_LuuSuaXoaVaKiemTraTrung()
         {
             DataTable dt = Luoi("LoaiKhachHang");
             Them(dt, "LoaiKhachHang", 1, "STT", 1, "MoTaLoaiKhachHang", "Bán lẻ");
@@ -131,7 +131,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J6_HangHoa_SuaThuTuVaXoaKemDonGia()
+        public void HangHoa_SuaThuTuVaXoaKemDonGia()
         {
             LuuDVT();
             LuuHangHoa("H1", "Thép 10", "CAY", 7.5, 1);
@@ -166,7 +166,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J7_KhachHang_DoiTenDenPhieuXuatVaBanLe()
+        public void KhachHang_DoiTenDenPhieuXuatVaBanLe()
         {
             LuuKhachHang("A", "Anh Ba", 2);
             LuuKhachHang("L", "Khách lẻ", 1);
@@ -197,7 +197,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J8_DonGiaKhachHang_TaoLamMoiVaLayGia()
+        public void DonGiaKhachHang_TaoLamMoiVaLayGia()
         {
             LuuDVT();
             Controller_LoaiHang.doSAVE(Them(Luoi("LoaiHang"), "LoaiHang", 1, "STT", 1, "MoTaLoaiHang", "Thép cây").Table);

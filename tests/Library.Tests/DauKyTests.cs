@@ -6,11 +6,11 @@ using Xunit;
 
 namespace Library.Tests
 {
-    /// <summary>Opening balances and repayments: jobs J9-J11.</summary>
+    /// <summary>Opening balances and repayments.</summary>
     public class DauKyTests : CoSoDuLieu
     {
         [Fact]
-        public void J9_TonDauKy_TaoDongVaLuu()
+        public void TonDauKy_TaoDongVaLuu()
         {
             LuuDVT();
             LuuHangHoa("H1", "Thép 10", "CAY", 7.5, 1);
@@ -30,7 +30,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J10_NoDauKyKhachHang_TaoDongVaLuu()
+        public void NoDauKyKhachHang_TaoDongVaLuu()
         {
             Controller_LoaiKhachHang.doSAVE(Them(Luoi("LoaiKhachHang"), "LoaiKhachHang", 2, "STT", 2, "MoTaLoaiKhachHang", "Bán sỉ").Table);
             LuuKhachHang("A", "Anh Ba", 2);
@@ -50,7 +50,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J11_TraNo_TongTheoNam()
+        public void TraNo_TongTheoNam()
         {
             DataTable dt = Luoi("KhachHang_TraNo");
             Them(dt, "NgayTra", new DateTime(2026, 2, 1), "MaKhachHang", "A", "SoTienTra", 100000, "GhiChu", "");

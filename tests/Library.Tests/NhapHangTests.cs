@@ -6,13 +6,13 @@ using Xunit;
 
 namespace Library.Tests
 {
-    /// <summary>Goods receipts, their lines and lots: jobs J12-J14.</summary>
+    /// <summary>Goods receipts, their lines and lots.</summary>
     public class NhapHangTests : CoSoDuLieu
     {
         private static readonly DateTime Ngay = new DateTime(2026, 4, 10);
 
         [Fact]
-        public void J12_PhieuNhap_DanhSoTheoNgaySuaXoa()
+        public void PhieuNhap_DanhSoTheoNgaySuaXoa()
         {
             Assert.Equal("PN001", Controller_NhapHang.GetPhieuNhapHangNew(Ngay));
             LuuPhieuNhap(Ngay.AddHours(8));
@@ -32,7 +32,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J13_DongNhap_NhapSoLuongLuuVaSua()
+        public void DongNhap_NhapSoLuongLuuVaSua()
         {
             LuuDVT();
             LuuHangHoa("H1", "Thép 10", "CAY", 7.5, 1);
@@ -71,7 +71,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J14_PhanChia_ConLaiVaDaXuat()
+        public void PhanChia_ConLaiVaDaXuat()
         {
             LuuDVT();
             LuuHangHoa("H1", "Thép 10", "KG", 1, 1);

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Library.Tests
 {
-    /// <summary>Stock, customer debt and year-end close: jobs J18-J20.</summary>
+    /// <summary>Stock, customer debt and year-end close.</summary>
     public class TongHopTests : CoSoDuLieu
     {
         private static readonly DateTime NgayNhap = new DateTime(2026, 3, 1);
@@ -52,7 +52,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J18_TonKho_ChungVaTrongNgay()
+        public void TonKho_ChungVaTrongNgay()
         {
             LuuNam2026();
             DataRow chung = Controller_TonKho.GetTonKho_Chung(2026).Rows[0];
@@ -68,7 +68,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J19_CongNo_SoTienNoTongHopVaChiTiet()
+        public void CongNo_SoTienNoTongHopVaChiTiet()
         {
             LuuNam2026();
             Assert.Equal(1000000, Controller_CongNo.GetSoTienNo("A", 2026));
@@ -93,7 +93,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J20_KetChuyen_GhiDauKyNamSau()
+        public void KetChuyen_GhiDauKyNamSau()
         {
             Assert.Equal(DateTime.Now.Year, Controller_CauHinh.GetNamLamViec());
             LuuNam2026();

@@ -6,13 +6,13 @@ using Xunit;
 
 namespace Library.Tests
 {
-    /// <summary>Sales slips, their lines and sales reports: jobs J15-J17.</summary>
+    /// <summary>Sales slips, their lines and sales reports.</summary>
     public class XuatHangTests : CoSoDuLieu
     {
         private static readonly DateTime Ngay = new DateTime(2026, 6, 15);
 
         [Fact]
-        public void J15_PhieuXuat_GiuSoPhieuVaPhiVanChuyen()
+        public void PhieuXuat_GiuSoPhieuVaPhiVanChuyen()
         {
             Assert.Equal("PX001", Controller_XuatHang.GetPhieuXuatHangNew(Ngay));
             int id = LuuPhieuXuat("A", "Anh Ba", Ngay.AddHours(9), 300000, 50000);
@@ -43,7 +43,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J16_DongXuat_LuuSuaXoaVaTongTien()
+        public void DongXuat_LuuSuaXoaVaTongTien()
         {
             int id = LuuPhieuXuat("A", "Anh Ba", Ngay, 0, 0);
             DataTable dt = Cls_XuatHangChiTiet.GetXuatHangChiTiet_SortMaHangHoa(id);
@@ -102,7 +102,7 @@ namespace Library.Tests
         }
 
         [Fact]
-        public void J17_BaoCaoBanHang()
+        public void BaoCaoBanHang()
         {
             LuuNgayBan(out int idA, out int idB);
 
